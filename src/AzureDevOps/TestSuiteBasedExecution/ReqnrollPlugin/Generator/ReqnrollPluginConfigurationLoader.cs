@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using Reqnroll.Generator.Interfaces;
+using Reqnroll.Generator.Plugins;
+using Reqnroll.Generator.UnitTestConverter;
+using Reqnroll.Plugins;
+using SpecSync.Configuration;
+
+namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
+{
+    public static class ReqnrollPluginConfigurationLoader
+    {
+        /// <summary>
+        /// Returns null and sets errorMessage when the file cannot be loaded or fails its checks;
+        /// otherwise errorMessage is null.
+        /// </summary>
+        public static ReqnrollPluginConfiguration LoadConfiguration(ProjectSettings projectSettings, string configFilePath, out string errorMessage)
+        {
+            var specSyncConfiguration = LoadConfig(projectSettings, configFilePath, out errorMessage);
+            if (specSyncConfiguration == null)
+            {
+                return null;
+            }
+
+            var ReqnrollPluginConfiguration = new ReqnrollPluginConfiguration
+            {
+                SynchronizationAutomationEnabled = specSyncConfiguration.Synchronization.Automation.Enabled,
+                SynchronizationAutomationTestExecutionStrategy = specSyncConfiguration.Synchronization.Automation.TestExecutionStrategy.ToString(),
+                ScenarioOutlineAutomationWrappers = specSyncConfiguration.Reqnroll?.ScenarioOutlineAutomationWrappers ?? "IterateThroughExamples",
+                WrapperMethodPrefix = specSyncConfiguration.Reqnroll?.WrapperMethodPrefix ?? "_SpecSyncWrapper_",
+                WrapperMethodCategory = specSyncConfiguration.Reqnroll?.WrapperMethodCategory ?? "SpecSyncWrapper",
+            };
+            return ReqnrollPluginConfiguration;
+        }
+
+        private static SpecSyncConfiguration LoadConfig(ProjectSettings projectSettings, string configFilePath, out string errorMessage)
+        {
+            try
+            {
+                errorMessage = null;
+                var loader = new SpecSyncConfigurationLoader();
+                // A relative path is resolved against the project folder and then made absolute.
+                var fullConfigFilePath = Path.GetFullPath(Path.Combine(projectSettings.ProjectFolder, configFilePath ?? "specsync.json"));
+                var specSyncConfiguration = loader.Load(fullConfigFilePath,
+                    configFilePath == null ? SpecSyncConfigurationLoadingOptions.TryLoadDefault : SpecSyncConfigurationLoadingOptions.EvaluateEnvironmentVariables);
+                specSyncConfiguration.CheckConfiguration();
+                return specSyncConfiguration;
+            }
+            catch (Exception ex)
+            {
+                errorMessage = $"Unable to load SpecSync configuration: {ex.Message}";
+                return null;
+            }
+
+        }
+    }
+}
