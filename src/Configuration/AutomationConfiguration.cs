@@ -24,7 +24,7 @@ namespace SpecSync.Configuration
         /// Defines how scenarios can be executed for refreshing the last execution status.
         /// If it is <c>null</c>, no automatic test execution is performed.
         /// </summary>
-        public TestExecutionStrategy TestExecutionStrategy { get; set; } = null!;
+        public TestExecutionStrategy? TestExecutionStrategy { get; set; } = null;
 
         public void CheckConfiguration()
         {

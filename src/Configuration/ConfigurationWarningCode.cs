@@ -10,6 +10,7 @@ namespace SpecSync.Configuration
         /// </summary>
         Unknown = 7000,
         Unspecified = 7010,
+        LastUnspecifiedWarningCode = 7099,
 
         /// <summary>
         /// Codes from 7100 on are numbered one after another; Config codes cover obsolete file

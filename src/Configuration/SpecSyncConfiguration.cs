@@ -383,7 +383,7 @@ namespace SpecSync.Configuration
                 Local.Condition = Local.Tags;
                 Local.Tags = null;
 
-                Warnings.Add(new ConfigurationWarning(ConfigurationWarningCode.ConfigDoNotSynchronizeAutomationUnlessEnabledObsolete, "The 'local/tags' setting has been renamed to 'local/condition'. The old configuration setting has been deprecated and will be removed in a future release. Please run 'specsync upgrade' to upgrade the setting or update the configuration file manually."));
+                Warnings.Add(new ConfigurationWarning(ConfigurationWarningCode.ConfigLocalTagsObsolete, "The 'local/tags' setting has been renamed to 'local/condition'. The old configuration setting has been deprecated and will be removed in a future release. Please run 'specsync upgrade' to upgrade the setting or update the configuration file manually."));
             }
 
             // Placed after migrations but before the removed-setting checks; the check is on the

@@ -180,7 +180,7 @@ namespace SpecSync.Configuration
                         "This might be caused by an unknown setting in the file. Use --verbose option for more details. " +
                         "Please contact support if you cannot resolve it. " +
                         "Error message: " + strictValidationWarningMessage,
-                        configFilePath, _configDeserializer.GetFormattedJson(jsonString, noStyling: true)));
+                        configFilePath, _configDeserializer.GetFormattedJson(jsonString, maskSensitiveData: true)));
                 }
             }
             catch (Exception ex)

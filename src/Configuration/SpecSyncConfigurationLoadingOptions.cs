@@ -13,6 +13,8 @@ namespace SpecSync.Configuration
         CustomConfigurationFile = 2,
         UserSpecificConfigurationLoaded = 4,
         ParentConfigurationLoaded = 8,
-        ConfigOverride = 16
+        ConfigOverride = 16,
+        TryLoadDefault = 32,
+        EvaluateEnvironmentVariables = 64
     }
 }
