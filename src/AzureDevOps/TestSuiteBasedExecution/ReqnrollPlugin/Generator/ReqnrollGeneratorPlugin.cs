@@ -10,6 +10,8 @@ using Reqnroll.Generator.UnitTestConverter;
 using Reqnroll.UnitTestProvider;
 using SpecSync.Configuration;
 
+[assembly: Reqnroll.Infrastructure.GeneratorPlugin(typeof(SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator.ReqnrollGeneratorPlugin))]
+
 namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
 {
     public class ReqnrollGeneratorPlugin : IGeneratorPlugin
