@@ -99,6 +99,7 @@ namespace SpecSync.Tests
                 RunExampleCalls(code));
             Assert.Contains("throw new System.AggregateException(errors);", code);
             Assert.Contains("this._testOutputHelper.WriteLine(\"Running Example: ({0})\", paramsText);", code);
+            Assert.Contains("this._testOutputHelper.WriteLine(\"Example ({0}) failed: {1}\", paramsText, ex);", code);
             Assert.Contains("return new System.Exception(string.Format(\"Example ({0}) failed: {1}\", paramsText, ex.Message), ex);", code);
             Assert.Single(Regex.Matches(code, @"private async System\.Threading\.Tasks\.Task RunExample\("));
         }

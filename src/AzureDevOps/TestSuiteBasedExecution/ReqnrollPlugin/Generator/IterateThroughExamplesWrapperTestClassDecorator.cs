@@ -152,7 +152,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
             }
             catch (System.Exception ex)
             {
-                {OutputWriteLineMethod}(""Example ({0}) failed: "", ex);
+                {OutputWriteLineMethod}(""Example ({0}) failed: {1}"", paramsText, ex);
                 return new {AssertFailedException}(string.Format(""Example ({0}) failed: {1}"", paramsText, ex.Message), ex);
             }
         }
