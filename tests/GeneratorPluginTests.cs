@@ -44,7 +44,10 @@ namespace SpecSync.Tests
                 Given the numbers 7 and 0
             """;
 
-        private static string Generate(string provider, string specSyncJson, string feature = OutlineFeature)
+        /// <summary>
+        /// An earlier feature, if given, goes through the same generator first, as in one build.
+        /// </summary>
+        private static string Generate(string provider, string specSyncJson, string feature = OutlineFeature, string earlierFeature = null)
         {
             var projectFolder = TestFiles.NewFolder();
             if (specSyncJson != null)
@@ -68,7 +71,10 @@ namespace SpecSync.Tests
             var container = new GeneratorContainerBuilder().CreateContainer(projectSettings.ConfigurationHolder, projectSettings,
                 new[] { new GeneratorPluginInfo(pluginPath, new Dictionary<string, string>()) }, parentContainer);
 
-            var result = container.Resolve<ITestGenerator>().GenerateTestFile(
+            var generator = container.Resolve<ITestGenerator>();
+            if (earlierFeature != null)
+                Assert.True(generator.GenerateTestFile(new FeatureFileInput("Earlier.feature") { FeatureFileContent = earlierFeature }, new GenerationSettings()).Success);
+            var result = generator.GenerateTestFile(
                 new FeatureFileInput(Path.GetFileName(featurePath)) { FeatureFileContent = feature }, new GenerationSettings());
 
             Assert.True(result.Success, string.Join(Environment.NewLine, result.Errors?.Select(e => e.Message) ?? Array.Empty<string>()));
@@ -102,6 +108,16 @@ namespace SpecSync.Tests
             Assert.Contains("this._testOutputHelper.WriteLine(\"Example ({0}) failed: {1}\", paramsText, ex);", code);
             Assert.Contains("return new System.Exception(string.Format(\"Example ({0}) failed: {1}\", paramsText, ex.Message), ex);", code);
             Assert.Single(Regex.Matches(code, @"private async System\.Threading\.Tasks\.Task RunExample\("));
+        }
+
+        [Fact]
+        public void An_outline_named_as_one_in_an_earlier_feature_gets_its_calls_padded_too()
+        {
+            var code = Generate("xunit", EnabledConfig, earlierFeature: OutlineFeature.Replace("Feature: Calculator", "Feature: Earlier"));
+
+            var calls = RunExampleCalls(code);
+            Assert.Equal(3, calls.Length);
+            Assert.All(calls, call => Assert.Contains(", null, new string[0])", call));
         }
 
         [Theory]

@@ -61,7 +61,9 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 // Uses the header count, so a row with fewer cells than the first header would
                 // throw here.
                 var paramText = string.Join(", ", parameters.Select((_, index) => example[index]));
-                if (!_invokedMethods.TryGetValue(scenarioOutlineMethodName, out var invokedMethodInformation))
+                // The first row starts a fresh entry, so an outline of the same name in a class
+                // decorated earlier does not leave its already reset counts here.
+                if (i == 0 || !_invokedMethods.TryGetValue(scenarioOutlineMethodName, out var invokedMethodInformation))
                 {
                     invokedMethodInformation = new InvokedMethodInformation
                     {
@@ -165,7 +167,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
 
         /// <summary>
         /// One shared instance per decorator. Entries persist across classes decorated by the same
-        /// instance, keyed only by method name.
+        /// instance, keyed only by method name, until an outline of the same name replaces them.
         /// </summary>
         private readonly Dictionary<string, InvokedMethodInformation> _invokedMethods;
 
