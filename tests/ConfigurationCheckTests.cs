@@ -29,6 +29,7 @@ namespace SpecSync.Tests
 
             Assert.Equal("None", config.Remote.Scope.Type);
             Assert.Equal(TestExecutionStrategy.TestSuiteBasedExecutionWithScenarioOutlineWrappers, config.Synchronization.Automation.TestExecutionStrategy);
+            Assert.True(config.PublishTestResults.TestResult.IsResultFormat(TestResultFileFormat.Trx));
             Assert.Empty(config.Warnings);
         }
 

@@ -97,6 +97,7 @@ namespace SpecSync.Configuration
             if (config.ToolSettings.IgnoreParentConfig)
             {
                 config = LoadUserSpecificBase(loadingOptions);
+                config.CompatibilityVersion = null;
                 LoadSingle(configFilePath, config);
                 // Reset so that files loaded later in the chain are not discarded by this flag
                 // again.

@@ -40,9 +40,11 @@ namespace SpecSync.Configuration
         public List<TestResultSource> Sources { get; set; } = new List<TestResultSource>();
 
         /// <summary>
-        /// Case-insensitive; it throws if the argument is null.
+        /// Case-insensitive, and the unset "Trx (default)" value also counts as Trx; it throws if
+        /// the argument is null.
         /// </summary>
-        public bool IsResultFormat(string resultFormat) => resultFormat.Equals(this.ResultFormat, StringComparison.InvariantCultureIgnoreCase);
+        public bool IsResultFormat(string resultFormat) => resultFormat.Equals(this.ResultFormat, StringComparison.InvariantCultureIgnoreCase) ||
+            (this.ResultFormat == TestResultFileFormat.TrxDefault && resultFormat.Equals(TestResultFileFormat.Trx, StringComparison.InvariantCultureIgnoreCase));
 
         private void FixEmptyContainers()
         {
