@@ -9,7 +9,7 @@ namespace SpecSync.Configuration
         /// Still read for older settings files; its newer counterpart lives under local settings.
         /// </summary>
         [Obsolete("Use local/projectType instead")]
-        public string Type { get; set; } = "AutoDetect";
+        public string Type { get; set; } = LocalProjectType.AutoDetect;
 
         [Obsolete("Use local/projectFilePath instead")]
         [CanBeNull]

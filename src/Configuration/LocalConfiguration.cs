@@ -6,7 +6,7 @@ namespace SpecSync.Configuration
 {
     public class LocalConfiguration
     {
-        public string ProjectType { get; set; } = "AutoDetect";
+        public string ProjectType { get; set; } = LocalProjectType.AutoDetect;
 
         [Obsolete("Use settings on local instead")]
         public FeatureFileSourceConfiguration FeatureFileSource { get; set; }

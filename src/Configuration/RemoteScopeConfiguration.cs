@@ -8,7 +8,7 @@ namespace SpecSync.Configuration
         /// Starts as the "Unspecified" marker so SetDefaults can tell an unset type apart from one
         /// the user chose; the marker becomes "None" once defaults are applied.
         /// </summary>
-        public string Type { get; set; } = "Unspecified";
+        public string Type { get; set; } = RemoteScopeType.Unspecified;
 
         public bool IsType(string type)
         {
@@ -19,9 +19,9 @@ namespace SpecSync.Configuration
 
         public void SetDefaults(Version compatibilityVersion)
         {
-            if (IsType("Unspecified"))
+            if (IsType(RemoteScopeType.Unspecified))
             {
-                Type = "None";
+                Type = RemoteScopeType.None;
             }
         }
 
@@ -38,12 +38,12 @@ namespace SpecSync.Configuration
 
             // Runs before the suite-type branch, so a suite given with type "none" fails here and
             // not with the missing-suite error.
-            if (TestSuite != null && !IsType("TestSuite"))
+            if (TestSuite != null && !IsType(RemoteScopeType.TestSuite))
             {
                 throw new SpecSyncConfigurationException(ConfigErrorCode.RemoteScopeSuiteSpecifiedForOtherScope, "The 'testSuite' setting of 'remote/scope' can only be specified if 'type' is set to 'testSuite'.");
             }
 
-            if (IsType("TestSuite"))
+            if (IsType(RemoteScopeType.TestSuite))
             {
                 if (TestSuite == null)
                 {

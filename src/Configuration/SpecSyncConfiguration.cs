@@ -144,14 +144,14 @@ namespace SpecSync.Configuration
 
             // Managed query and tag scopes both need a key that identifies this configuration
             // within the project.
-            if (Remote.Scope.Type == "ManagedQuery" &&
+            if (Remote.Scope.Type == RemoteScopeType.ManagedQuery &&
                 string.IsNullOrEmpty(ConfigurationKey))
             {
                 throw new SpecSyncConfigurationException(ConfigErrorCode.ManagedQueryScopeWithoutConfigurationKey,
                     "In order to use managed query scope, the 'configurationKey' setting must be set to a value that is uniquely identifies the configuration within the Azure DevOps project.");
             }
 
-            if (Remote.Scope.Type == "Tag" &&
+            if (Remote.Scope.Type == RemoteScopeType.Tag &&
                 string.IsNullOrEmpty(ConfigurationKey))
             {
                 throw new SpecSyncConfigurationException(ConfigErrorCode.TagScopeWithoutConfigurationKey,
@@ -221,7 +221,7 @@ namespace SpecSync.Configuration
                     Hierarchies.Add(new HierarchyConfiguration
                     {
                         Name = $"AddTestCasesToSuites #{i+1}",
-                        Type = "Custom",
+                        Type = HierarchyConfigurationType.Custom,
                         Root = root,
                         IgnoreAdditionalNodes = true,
                         Nodes = new List<HierarchyConfiguration.CustomTestSuiteConfiguration>(1)
@@ -280,9 +280,9 @@ namespace SpecSync.Configuration
             {
                 // An explicitly configured scope is kept and the legacy suite is simply dropped,
                 // with the warning still added.
-                if (Remote.Scope.IsType("Unspecified"))
+                if (Remote.Scope.IsType(RemoteScopeType.Unspecified))
                 {
-                    Remote.Scope.Type = "TestSuite";
+                    Remote.Scope.Type = RemoteScopeType.TestSuite;
 #pragma warning disable 612
                     Remote.Scope.TestSuite = Remote.TestSuite;
 #pragma warning restore 612
@@ -358,7 +358,7 @@ namespace SpecSync.Configuration
             {
                 // The legacy format is applied only while ResultFormat still holds the "Trx
                 // (default)" marker, so an explicit new value is not overridden.
-                if (PublishTestResults.TestResult.ResultFormat == "Trx (default)")
+                if (PublishTestResults.TestResult.ResultFormat == TestResultFileFormat.TrxDefault)
                 {
                     PublishTestResults.TestResult.ResultFormat = PublishTestResults.TestResult.FileFormat;
                 }
@@ -388,7 +388,7 @@ namespace SpecSync.Configuration
 
             // Placed after migrations but before the removed-setting checks; the check is on the
             // whitespace-trimmed path.
-            if (Local.IsType("Folder") && !string.IsNullOrWhiteSpace(Local.ProjectFilePath))
+            if (Local.IsType(LocalProjectType.Folder) && !string.IsNullOrWhiteSpace(Local.ProjectFilePath))
             {
                 throw new SpecSyncConfigurationException(ConfigErrorCode.LocalBothFolderAndProjectFileSpecified, "'projectFilePath' cannot be specified when project type is 'folder'. Use 'folder' instead. If the 'projectFilePath' setting is specified in a parent configuration file, set it to 'null' in the configuration file where you override the 'local' setting.");
             }

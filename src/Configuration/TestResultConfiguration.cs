@@ -33,7 +33,7 @@ namespace SpecSync.Configuration
         [Obsolete("Use 'publishTestResults/testResults/resultFormat'")]
         public string FileFormat { get; set; }
 
-        public string ResultFormat { get; set; } = "Trx (default)";
+        public string ResultFormat { get; set; } = TestResultFileFormat.TrxDefault;
 
         public string[] AttachedFiles { get; set; } = Array.Empty<string>();
 

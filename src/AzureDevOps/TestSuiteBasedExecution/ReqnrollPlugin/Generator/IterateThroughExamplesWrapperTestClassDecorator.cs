@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Reqnroll.Generator;
 using Reqnroll.Generator.CodeDom;
+using Reqnroll.Generator.Generation;
 using Reqnroll.Parser;
 using Reqnroll.Tracing;
 
@@ -26,7 +27,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
         {
             get
             {
-                return "TestInitializeAsync";
+                return GeneratorConstants.TEST_INITIALIZE_NAME;
             }
         }
 
@@ -34,7 +35,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
         {
             get
             {
-                return "TestTearDownAsync";
+                return GeneratorConstants.TEST_CLEANUP_NAME;
             }
             
         }

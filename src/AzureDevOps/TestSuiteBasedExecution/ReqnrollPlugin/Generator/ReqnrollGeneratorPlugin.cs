@@ -67,7 +67,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 return;
             }
 
-            if (!"TestSuiteBasedExecutionWithScenarioOutlineWrappers".Equals(ReqnrollPluginConfiguration.SynchronizationAutomationTestExecutionStrategy, StringComparison.InvariantCultureIgnoreCase))
+            if (!TestExecutionStrategies.TestSuiteBasedExecutionWithScenarioOutlineWrappers.Equals(ReqnrollPluginConfiguration.SynchronizationAutomationTestExecutionStrategy, StringComparison.InvariantCultureIgnoreCase))
             {
                 Console.WriteLine($"Warning: The SpecSync configuration 'synchronization/automation/testExecutionStrategy' is not set to 'testSuiteBasedExecutionWithScenarioOutlineWrappers', so the SpecSync plugin is ignored.");
                 return;
@@ -88,7 +88,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
             }
 
             var scenarioOutlineAutomationWrappers = ReqnrollPluginConfiguration.ScenarioOutlineAutomationWrappers;
-            if ("IterateThroughExamples".Equals(scenarioOutlineAutomationWrappers, StringComparison.InvariantCultureIgnoreCase))
+            if (ScenarioOutlineAutomationWrappersModes.IterateThroughExamples.Equals(scenarioOutlineAutomationWrappers, StringComparison.InvariantCultureIgnoreCase))
             {
                 InitializeDecorator<IterateThroughExamplesWrapperTestClassDecorator>(args, ReqnrollPluginConfiguration, decoratorDetails);
             }

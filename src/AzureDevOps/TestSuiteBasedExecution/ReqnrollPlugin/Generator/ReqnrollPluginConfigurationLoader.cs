@@ -26,9 +26,9 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
             {
                 SynchronizationAutomationEnabled = specSyncConfiguration.Synchronization.Automation.Enabled,
                 SynchronizationAutomationTestExecutionStrategy = specSyncConfiguration.Synchronization.Automation.TestExecutionStrategy.ToString(),
-                ScenarioOutlineAutomationWrappers = specSyncConfiguration.Reqnroll?.ScenarioOutlineAutomationWrappers ?? "IterateThroughExamples",
-                WrapperMethodPrefix = specSyncConfiguration.Reqnroll?.WrapperMethodPrefix ?? "_SpecSyncWrapper_",
-                WrapperMethodCategory = specSyncConfiguration.Reqnroll?.WrapperMethodCategory ?? "SpecSyncWrapper",
+                ScenarioOutlineAutomationWrappers = specSyncConfiguration.Reqnroll?.ScenarioOutlineAutomationWrappers ?? ReqnrollConfiguration.DefaultScenarioOutlineAutomationWrappersMode,
+                WrapperMethodPrefix = specSyncConfiguration.Reqnroll?.WrapperMethodPrefix ?? ReqnrollConfiguration.DefaultWrapperMethodPrefix,
+                WrapperMethodCategory = specSyncConfiguration.Reqnroll?.WrapperMethodCategory ?? ReqnrollConfiguration.DefaultWrapperMethodCategory,
             };
             return ReqnrollPluginConfiguration;
         }
@@ -40,7 +40,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 errorMessage = null;
                 var loader = new SpecSyncConfigurationLoader();
                 // A relative path is resolved against the project folder and then made absolute.
-                var fullConfigFilePath = Path.GetFullPath(Path.Combine(projectSettings.ProjectFolder, configFilePath ?? "specsync.json"));
+                var fullConfigFilePath = Path.GetFullPath(Path.Combine(projectSettings.ProjectFolder, configFilePath ?? SpecSyncConfigurationLoader.DefaultConfigFileName));
                 var specSyncConfiguration = loader.Load(fullConfigFilePath,
                     configFilePath == null ? SpecSyncConfigurationLoadingOptions.TryLoadDefault : SpecSyncConfigurationLoadingOptions.EvaluateEnvironmentVariables);
                 specSyncConfiguration.CheckConfiguration();
