@@ -52,22 +52,22 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
 
         private void CustomizeReqnrollDependencies(CustomizeDependenciesEventArgs args, string configFilePath, string unitTestProviderName)
         {
-            var ReqnrollPluginConfiguration = ReqnrollPluginConfigurationLoader.LoadConfiguration(args.ObjectContainer.Resolve<ProjectSettings>(), configFilePath, out var errorMessage);
+            var reqnrollPluginConfiguration = ReqnrollPluginConfigurationLoader.LoadConfiguration(args.ObjectContainer.Resolve<ProjectSettings>(), configFilePath, out var errorMessage);
             // A load failure is reported in the generated code; the checks after this that fail on
             // settings only print a warning and leave generation unchanged.
-            if (ReqnrollPluginConfiguration == null)
+            if (reqnrollPluginConfiguration == null)
             { 
                 RegisterErrorMessage(args, errorMessage);  
                 return;
             }
 
-            if (!ReqnrollPluginConfiguration.SynchronizationAutomationEnabled)
+            if (!reqnrollPluginConfiguration.SynchronizationAutomationEnabled)
             {
                 Console.WriteLine($"Warning: The SpecSync configuration 'synchronization/automation/enabled' is not set to true, so the SpecSync plugin is ignored.");
                 return;
             }
 
-            if (!TestExecutionStrategies.TestSuiteBasedExecutionWithScenarioOutlineWrappers.Equals(ReqnrollPluginConfiguration.SynchronizationAutomationTestExecutionStrategy, StringComparison.InvariantCultureIgnoreCase))
+            if (!TestExecutionStrategies.TestSuiteBasedExecutionWithScenarioOutlineWrappers.Equals(reqnrollPluginConfiguration.SynchronizationAutomationTestExecutionStrategy, StringComparison.InvariantCultureIgnoreCase))
             {
                 Console.WriteLine($"Warning: The SpecSync configuration 'synchronization/automation/testExecutionStrategy' is not set to 'testSuiteBasedExecutionWithScenarioOutlineWrappers', so the SpecSync plugin is ignored.");
                 return;
@@ -87,14 +87,14 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 return;
             }
 
-            var scenarioOutlineAutomationWrappers = ReqnrollPluginConfiguration.ScenarioOutlineAutomationWrappers;
+            var scenarioOutlineAutomationWrappers = reqnrollPluginConfiguration.ScenarioOutlineAutomationWrappers;
             if (ScenarioOutlineAutomationWrappersModes.IterateThroughExamples.Equals(scenarioOutlineAutomationWrappers, StringComparison.InvariantCultureIgnoreCase))
             {
-                InitializeDecorator<IterateThroughExamplesWrapperTestClassDecorator>(args, ReqnrollPluginConfiguration, decoratorDetails);
+                InitializeDecorator<IterateThroughExamplesWrapperTestClassDecorator>(args, reqnrollPluginConfiguration, decoratorDetails);
             }
             else 
             {
-                Console.WriteLine($"Warning: The SpecSync configuration 'reqnroll/scenarioOutlineAutomationWrappers' is set to '{ReqnrollPluginConfiguration.ScenarioOutlineAutomationWrappers}', so the SpecSync plugin is ignored.");
+                Console.WriteLine($"Warning: The SpecSync configuration 'reqnroll/scenarioOutlineAutomationWrappers' is set to '{reqnrollPluginConfiguration.ScenarioOutlineAutomationWrappers}', so the SpecSync plugin is ignored.");
                 return;
             }
         }

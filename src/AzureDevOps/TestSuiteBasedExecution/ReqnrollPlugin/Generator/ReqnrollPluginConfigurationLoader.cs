@@ -22,7 +22,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 return null;
             }
 
-            var ReqnrollPluginConfiguration = new ReqnrollPluginConfiguration
+            return new ReqnrollPluginConfiguration
             {
                 SynchronizationAutomationEnabled = specSyncConfiguration.Synchronization.Automation.Enabled,
                 SynchronizationAutomationTestExecutionStrategy = specSyncConfiguration.Synchronization.Automation.TestExecutionStrategy.ToString(),
@@ -30,7 +30,6 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 WrapperMethodPrefix = specSyncConfiguration.Reqnroll?.WrapperMethodPrefix ?? ReqnrollConfiguration.DefaultWrapperMethodPrefix,
                 WrapperMethodCategory = specSyncConfiguration.Reqnroll?.WrapperMethodCategory ?? ReqnrollConfiguration.DefaultWrapperMethodCategory,
             };
-            return ReqnrollPluginConfiguration;
         }
 
         private static SpecSyncConfiguration LoadConfig(ProjectSettings projectSettings, string configFilePath, out string errorMessage)
