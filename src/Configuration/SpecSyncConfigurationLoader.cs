@@ -267,12 +267,12 @@ namespace SpecSync.Configuration
                 }
 
             if (config.PublishTestResults?.TestResult?.Sources != null)
-                foreach (var np in config.PublishTestResults.TestResult.Sources)
+                foreach (var source in config.PublishTestResults.TestResult.Sources)
                 {
                     // Only sources with no BaseFolder are filled in; the configured BaseFolder
                     // takes precedence over the config file's folder.
-                    if (np.BaseFolder == null)
-                        np.BaseFolder = config.BaseFolder ?? config.ConfigurationBaseFolder;
+                    if (source.BaseFolder == null)
+                        source.BaseFolder = config.BaseFolder ?? config.ConfigurationBaseFolder;
                 }
 
 

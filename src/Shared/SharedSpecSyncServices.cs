@@ -78,7 +78,7 @@ namespace SpecSync.Shared
             // Without a callback, matching stops at the first hit. With one, all matches are
             // collected to report duplicates, and the first is still returned.
             if (onDuplicates == null)
-                return possibleIds.Select(id => id).FirstOrDefault();
+                return possibleIds.FirstOrDefault();
             var ids = possibleIds.ToArray();
             if (ids.Length == 0)
                 return null;

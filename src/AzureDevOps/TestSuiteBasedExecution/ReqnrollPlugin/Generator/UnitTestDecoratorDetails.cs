@@ -75,7 +75,7 @@ namespace SpecSync.AzureDevOps.TestSuiteBasedExecution.ReqnrollPlugin.Generator
                 }
             };
 
-        #region MyRegion
+        #region Properties
 
         /// <summary>
         /// Code text emitted verbatim into generated source, so it must be a valid member access in
